@@ -148,7 +148,7 @@ public class StateMachine : MonoBehaviour {
 		keyPressed = 0;
 		var responseGiven = false;
 		
-		while (keyPressed == 0) {
+		while (!responseGiven) {
 		
 			if (Input.GetButton("Present")) {
 				keyPressed = 1;
@@ -234,6 +234,7 @@ public class StateMachine : MonoBehaviour {
 		Debug.Log("Ending Game");
 		currentState = 0;
 		trialNum = 0;
+		numCorrect = 0;
 		StartMenuGUI startMenu = (StartMenuGUI) GetComponent(typeof(StartMenuGUI));
 		negativeFeedback();
 	}
