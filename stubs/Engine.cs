@@ -42,7 +42,6 @@ namespace UnityEngine {
 					Resume(routine);
 			}
 			GUI.drawn.Clear();
-			GUI.fields = 0;
 			SendAll("OnGUI");
 			GUI.click = null;
 			foreach (var obj in destroyed)
@@ -51,6 +50,7 @@ namespace UnityEngine {
 			if (pendingLevel != null) {
 				scene = new List<GameObject>(levels[pendingLevel]());
 				routines.Clear();
+				started.Clear();
 				pendingLevel = null;
 			}
 		}

@@ -36,7 +36,6 @@ namespace UnityEngine {
 		// What the player types, into the text field with the keyboard: the first, second... drawn in a frame.
 		public static string typed = string.Empty;
 		public static int focus = -1;
-		public static int fields;
 
 		public static void Label(Rect position, string text) {
 			drawn.Add(text);
@@ -52,7 +51,7 @@ namespace UnityEngine {
 		}
 
 		public static string TextField(Rect position, string text, int maxLength) {
-			if (fields++ == focus) {
+			if (drawn.FindAll(d => d.StartsWith("Field: ")).Count == focus) {
 				text += typed;
 				typed = string.Empty;
 			}
