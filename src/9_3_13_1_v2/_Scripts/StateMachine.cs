@@ -35,14 +35,11 @@ public class StateMachine : MonoBehaviour {
 	
 	public virtual void Start() {
 		var distractorTypes = new int[] {0, 1};
-		var distractorTypesLength = distractorTypes.Length;
 		var numStim = new int[] {4, 16, 64};
-		var numLength = numStim.Length;
 		var tgtPres = new int[] {0, 1};
-		var tgtLength = tgtPres.Length;
 		var numLoops = 8;
 		
-		totalTrials = distractorTypesLength * numLength * tgtLength * numLoops;
+		totalTrials = distractorTypes.Length * numStim.Length * tgtPres.Length * numLoops;
 		
 		var dCount = 0;
 		while (dCount < totalTrials) {
@@ -68,7 +65,7 @@ public class StateMachine : MonoBehaviour {
 			dCount += tgtPres.Length;
 		}
 		
-		var halfwayPoint = (int)Mathf.Round(targetPresentOrder.length/2);
+		var halfwayPoint = targetPresentOrder.length/2;
 		for (dCount = halfwayPoint; dCount < targetPresentOrder.length; dCount++) {
 			targetPresentOrder[dCount] = targetPresentOrder[targetPresentOrder.length - dCount - 1];
 		}
