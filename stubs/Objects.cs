@@ -62,15 +62,6 @@ namespace UnityEngine {
 		public virtual Transform transform {
 			get { return gameObject.transform; }
 		}
-
-		public virtual Component GetComponent(Type type) {
-			return gameObject.GetComponent(type);
-		}
-
-		// Objects here have no children: the search ends with this one.
-		public virtual Component GetComponentInChildren(Type type) {
-			return gameObject.GetComponent(type);
-		}
 	}
 
 	public class MonoBehaviour : Component {

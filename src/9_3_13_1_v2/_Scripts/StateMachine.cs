@@ -232,7 +232,6 @@ public class StateMachine : MonoBehaviour {
 		currentState = 0;
 		trialNum = 0;
 		numCorrect = 0;
-		StartMenuGUI startMenu = (StartMenuGUI) GetComponent(typeof(StartMenuGUI));
 		negativeFeedback();
 	}
 	

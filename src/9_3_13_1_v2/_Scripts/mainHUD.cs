@@ -16,8 +16,6 @@ public class mainHUD : MonoBehaviour {
 			Debug.Log("hudGUI: GUI Skin object missing!");
 		}
 		
-		StateMachine masterScriptObj = ((StateMachine)GetComponentInChildren(typeof(StateMachine)));
-		
 		var trialCount = StateMachine.trialNum+1;
 		var totalTrials = StateMachine.totalTrials;
 		var correctCnt = StateMachine.numCorrect;
