@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// One test a job, through the start's levels and the stand-in's frame loop stepped 0.02 s at a time.
+// The game played through the start's levels and the stand-in's frame loop stepped 0.02 s at a time.
 // StateMachine's static fields are shared, so the tests of this one class run one after another.
 public class GameTests {
 
